@@ -119,7 +119,7 @@ namespace ToyPlayer
 
         public static string DisplayMacAddress()
         {
-            string _MacAddress = NetworkInterface.GetAllNetworkInterfaces()[0].GetPhysicalAddress().ToString();
+            string _MacAddress = Array.Find(NetworkInterface.GetAllNetworkInterfaces(), n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback).GetPhysicalAddress().ToString();
             return _MacAddress;
         }
 
@@ -174,12 +174,6 @@ namespace ToyPlayer
 
             _path = null;
             _xml = null;
-
-            //private connect info (only developer) 
-            CommonLib.ServiceUri = "http://203.0.113.10:10008/toyservice/";
-            CommonLib.ChannelName = "FM1";
-            CommonLib.MemberId = "sample_user";
-            CommonLib.MemberPwd = "<PASSWORD>";
         }
 
         public static void WriteConfigXML()
