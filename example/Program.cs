@@ -18,7 +18,6 @@ namespace ToyPlayer.Example
                 CommonLib.MemberPwd = args[1];
                 CommonLib.ChannelName = args[2];
                 CommonFunc.WriteConfigXML();
-                Console.WriteLine("Saved member {0} and channel {1} to conf.xml", args[0], args[2]);
             }
 
             Console.WriteLine("Login       : {0}", CommonFunc.ConnectMemberData());
