@@ -15,12 +15,12 @@ namespace ToyPlayer
     {
         public static bool ConnectMemberData()
         {
+            HttpWebResponse httpResponse = null;
             try
             {
                 #region [ HttpWebRequest를 통하여 인증정보확인 ]
 
                 HttpWebRequest httpRequest;
-                HttpWebResponse httpResponse = null;
 
                 Stream httpRequestStream = null;
                 Stream httpResponseStream = null;
@@ -114,6 +114,10 @@ namespace ToyPlayer
             {
                 Debug.Print(exp.Message);
                 return false;
+            }
+            finally
+            {
+                if (httpResponse != null) httpResponse.Close();
             }
         }
 
