@@ -123,8 +123,7 @@ namespace ToyPlayer
 
         public static string DisplayMacAddress()
         {
-            string _MacAddress = Array.Find(NetworkInterface.GetAllNetworkInterfaces(), n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback).GetPhysicalAddress().ToString();
-            return _MacAddress;
+            return Array.Find(NetworkInterface.GetAllNetworkInterfaces(), n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback).GetPhysicalAddress().ToString();
         }
 
         public static void DisplayTypeAndAddress()
