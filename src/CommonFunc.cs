@@ -105,8 +105,6 @@ namespace ToyPlayer
                     }
                 }
 
-                httpResponse.Close();
-
                 #endregion
                 return true;
             }
