@@ -70,7 +70,7 @@ namespace ToyPlayer
 
                 httpRequest = (HttpWebRequest)WebRequest.Create(CommonLib.ServiceUri);
 
-                byte[] requestBytes = System.Text.Encoding.UTF8.GetBytes(xml.InnerXml);
+                byte[] requestBytes = Encoding.UTF8.GetBytes(xml.InnerXml);
 
                 httpRequest.Method = "POST";
                 httpRequest.ContentLength = requestBytes.Length;
